@@ -51,9 +51,7 @@ namespace NahimicAPI
 
         public void SetSmartVolumeState( bool state )
         {
-            // The mode is written to the global store, while the values below go to the active
-            // profile.
-            SetScaledGlobalSettingValue( ENahimicSetting.NS_PF_SV_MODE_ID, 2 ); // sets preset to Advanced
+            SetScaledSettingValue( ENahimicSetting.NS_PF_SV_MODE_ID, 2 ); // sets preset to Advanced
             // advanced settings
             SetScaledSettingValue( ENahimicSetting.NS_PF_SV_TARGET_FREQ, 200.0f ); // fixed nahimic's value
             SetScaledSettingValue( ENahimicSetting.NS_PF_SV_CURVE_FREQ1, 20000.0f ); // fixed nahimic's value

@@ -73,6 +73,9 @@ namespace NahimicAPI.Tests
             effects.SetSmartVolumeGain( 75 );
 
             Assert.True( effects.GetSmartVolumeState() );
+            int mode = 0;
+            Open( false, ENahimicSetting.NS_PF_SV_MODE_ID ).GetLongSetting( ref mode );
+            Assert.Equal( 2, mode );
             Assert.Equal( SmartVolumeLoudness.SOFT, effects.GetSmartVolumeLoudness() );
             Assert.Equal( -27.0f, StoredFloat( ENahimicSetting.NS_PF_SV_TARGET_LOUDNESS ) );
             Assert.Equal( 75.0f, effects.GetSmartVolumeGain() );
