@@ -18,19 +18,13 @@ namespace NahimicAPI.Tests
             NahimicSettingsControl.s_NahimicSettings = new NSSettings();
         }
 
-        private static INSSetting Open( bool global, ENahimicSetting setting )
+        // a setting of the active profile's store
+        private static INSSetting Open( ENahimicSetting setting )
         {
+            INSProfile profile = null;
+            NahimicSettingsControl.s_NahimicSettings.GetGlobalProfile( ref profile );
             INSStore store = null;
-            if (global)
-            {
-                NahimicSettingsControl.s_NahimicSettings.OpenStore( ref store );
-            }
-            else
-            {
-                INSProfile profile = null;
-                NahimicSettingsControl.s_NahimicSettings.GetGlobalProfile( ref profile );
-                profile.OpenStore( ref store );
-            }
+            profile.OpenStore( ref store );
             INSSetting nsSetting = null;
             store.OpenSetting( setting, ref nsSetting );
             return nsSetting;
@@ -39,14 +33,14 @@ namespace NahimicAPI.Tests
         private static float StoredFloat( ENahimicSetting setting )
         {
             float value = 0.0f;
-            Open( false, setting ).GetFloatSetting( ref value );
+            Open( setting ).GetFloatSetting( ref value );
             return value;
         }
 
         private static bool StoredBool( ENahimicSetting setting )
         {
             bool value = false;
-            Open( false, setting ).GetBoolSetting( ref value );
+            Open( setting ).GetBoolSetting( ref value );
             return value;
         }
 
@@ -74,7 +68,7 @@ namespace NahimicAPI.Tests
 
             Assert.True( effects.GetSmartVolumeState() );
             int mode = 0;
-            Open( false, ENahimicSetting.NS_PF_SV_MODE_ID ).GetLongSetting( ref mode );
+            Open( ENahimicSetting.NS_PF_SV_MODE_ID ).GetLongSetting( ref mode );
             Assert.Equal( 2, mode );
             Assert.Equal( SmartVolumeLoudness.SOFT, effects.GetSmartVolumeLoudness() );
             Assert.Equal( -27.0f, StoredFloat( ENahimicSetting.NS_PF_SV_TARGET_LOUDNESS ) );
@@ -201,7 +195,7 @@ namespace NahimicAPI.Tests
             Assert.Equal( 0.0f, StoredFloat( ENahimicSetting.NS_PF_BB_GAIN ) );
 
             // a stored value beyond the range reads back clamped
-            Open( false, ENahimicSetting.NS_PF_BB_GAIN ).SetFloatSetting( 20.0f );
+            Open( ENahimicSetting.NS_PF_BB_GAIN ).SetFloatSetting( 20.0f );
             Assert.Equal( 100.0f, effects.GetBassBoostGain() );
         }
 
