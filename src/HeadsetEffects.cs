@@ -205,10 +205,10 @@ namespace NahimicAPI
             return ( ReverbFilter )GetScaledSettingValue<int>( ENahimicSetting.NS_PF_RV_TYPE );
         }
 
-        public void SetReverbFilter(ReverbFilter smartLoudness)
+        public void SetReverbFilter(ReverbFilter reverbFilter)
         {
             SetScaledSettingValue( ENahimicSetting.NS_PF_RV_ENABLED, GetReverbState() );
-            SetScaledSettingValue( ENahimicSetting.NS_PF_RV_TYPE, ( int )smartLoudness );
+            SetScaledSettingValue( ENahimicSetting.NS_PF_RV_TYPE, ( int )reverbFilter );
             SetScaledSettingValue( ENahimicSetting.NS_PF_RV_GAIN, GetReverbGain() );
         }
 
@@ -267,11 +267,11 @@ namespace NahimicAPI
             return GetScaledGlobalSettingValue<float>( ENahimicSetting.NS_GL_AI_NC_MODE );
         }
 
-        public void SetNoiseReductionLevel( float gain )
+        public void SetNoiseReductionLevel( float level )
         {
-            float clampedGain = Math.Max( 0.0f, Math.Min( 100.0f, gain ) );
+            float clampedLevel = Math.Max( 0.0f, Math.Min( 100.0f, level ) );
             // Level 0–100 maps to an engine mode value in [0, 1], so 80 is stored as 0.8.
-            SetScaledGlobalSettingValue( ENahimicSetting.NS_GL_AI_NC_MODE, clampedGain );
+            SetScaledGlobalSettingValue( ENahimicSetting.NS_GL_AI_NC_MODE, clampedLevel );
         }
 
         public bool GetVolumeStabilizerState()
@@ -289,10 +289,10 @@ namespace NahimicAPI
             return GetScaledGlobalSettingValue<float>( ENahimicSetting.NS_GL_AI_VS_MODE );
         }
 
-        public void SetVolumeStabilizerLevel( float gain )
+        public void SetVolumeStabilizerLevel( float level )
         {
-            float clampedGain = Math.Max( 0.0f, Math.Min( 100.0f, gain ) );
-            SetScaledGlobalSettingValue( ENahimicSetting.NS_GL_AI_VS_MODE, clampedGain );
+            float clampedLevel = Math.Max( 0.0f, Math.Min( 100.0f, level ) );
+            SetScaledGlobalSettingValue( ENahimicSetting.NS_GL_AI_VS_MODE, clampedLevel );
         }
 
         public bool GetEqualizerState()

@@ -71,7 +71,7 @@ namespace NahimicAPI
         // get Reverb's filter: STUDIO, THEATER, LIVE, CAVE, CHURCH or STADIUM
         ReverbFilter GetReverbFilter();
         // set Reverb's filter: STUDIO, THEATER, LIVE, CAVE, CHURCH or STADIUM
-        void SetReverbFilter( ReverbFilter smartLoudness );
+        void SetReverbFilter( ReverbFilter reverbFilter );
 
         // get Reverb's gain: in range [0-100]
         float GetReverbGain();
@@ -98,7 +98,7 @@ namespace NahimicAPI
 
         // get Noise Reduction Level: in range [0-100]
         // set Noise Reduction Level: in range [0-100]
-        void SetNoiseReductionLevel( float gain );
+        void SetNoiseReductionLevel( float level );
 
         float GetNoiseReductionLevel();
 
@@ -110,7 +110,7 @@ namespace NahimicAPI
 
         // get Volume Stabilizer's Level: in range [0-100]
         // set Volume Stabilizer's Level: in range [0-100]
-        void SetVolumeStabilizerLevel( float gain );
+        void SetVolumeStabilizerLevel( float level );
 
         float GetVolumeStabilizerLevel();
 
