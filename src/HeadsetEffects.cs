@@ -434,7 +434,7 @@ namespace NahimicAPI
             return ENahimicSetting.NS_PF_EQ_1 + ( int )( bands );
         }
 
-        private INSSetting GetDefaultProfileSetting( ENahimicSetting setting )
+        private INSSetting GetActiveProfileSetting( ENahimicSetting setting )
         {
             INSSetting nsSetting = null;
 
@@ -459,11 +459,11 @@ namespace NahimicAPI
         {
             INSSetting nsSetting = null;
 
-            INSStore profileStore = null;
-            NahimicSettingsControl.s_NahimicSettings.OpenStore( ref profileStore);
-            if (profileStore != null)
+            INSStore globalStore = null;
+            NahimicSettingsControl.s_NahimicSettings.OpenStore( ref globalStore);
+            if (globalStore != null)
             {
-                profileStore.OpenSetting( setting, ref nsSetting );
+                globalStore.OpenSetting( setting, ref nsSetting );
             }
 
             return nsSetting;
@@ -474,7 +474,7 @@ namespace NahimicAPI
             // When the setting cannot be opened the default of T is still scaled if the setting
             // has traits, so a missing gain setting with min -12 reads as 50, not 0.
             T value = default( T );
-            INSSetting nsSetting = GetDefaultProfileSetting( setting );
+            INSSetting nsSetting = GetActiveProfileSetting( setting );
 
             if (nsSetting != null)
             {
@@ -527,26 +527,26 @@ namespace NahimicAPI
         }
 
         // the value is expected to be scaled in the range [0, 100]
-        private void SetScaledSettingValue<T>( ENahimicSetting setting, T unscaledValue )
+        private void SetScaledSettingValue<T>( ENahimicSetting setting, T scaledValue )
         {
-            T value = unscaledValue;
+            T value = scaledValue;
             Tuple<float,float,float> settingTraits;
             if (SettingTraits.TryGetValue( setting, out settingTraits ))
             {
-                float floatValue = ( float )Convert.ChangeType( unscaledValue, typeof( float ) );
+                float floatValue = ( float )Convert.ChangeType( scaledValue, typeof( float ) );
                 // Item1 of the traits tuple is never read here or in the getters; only Item2 (min)
                 // and Item3 (max) take part in the mapping.
-                floatValue /= 100.0f; // rang rescaled to [0, 1]
+                floatValue /= 100.0f; // range rescaled to [0, 1]
                 // Linear interpolation from the 0–100 scale to [min, max]. Reverb gain 75 with min
                 // -12 and max 12 gives 0.25 * -12 + 0.75 * 12 = 6. Input is not clamped here, so
                 // callers clamp first; values above 100 would go past max.
-                float scaled = ( 1.0f - floatValue ) * settingTraits.Item2 + floatValue * settingTraits.Item3;
-                value = ( T )Convert.ChangeType( scaled, typeof( T ) );
+                float unscaled = ( 1.0f - floatValue ) * settingTraits.Item2 + floatValue * settingTraits.Item3;
+                value = ( T )Convert.ChangeType( unscaled, typeof( T ) );
             }
 
             // The write goes to the current global profile's store, so the value follows whichever
             // profile is active at the time of the call.
-            INSSetting nsSetting = GetDefaultProfileSetting( setting );
+            INSSetting nsSetting = GetActiveProfileSetting( setting );
             if (nsSetting != null)
             {
                 this.SetSettingValue( nsSetting, value );
@@ -554,16 +554,16 @@ namespace NahimicAPI
         }
 
         // the value is expected to be scaled in the range [0, 100]
-        private void SetScaledGlobalSettingValue<T>( ENahimicSetting setting, T unscaledValue )
+        private void SetScaledGlobalSettingValue<T>( ENahimicSetting setting, T scaledValue )
         {
-            T value = unscaledValue;
+            T value = scaledValue;
             Tuple<float,float,float> settingTraits;
             if (SettingTraits.TryGetValue( setting, out settingTraits ))
             {
-                float floatValue = ( float )Convert.ChangeType( unscaledValue, typeof( float ) );
-                floatValue /= 100.0f; // rang rescaled to [0, 1]
-                float scaled = ( 1.0f - floatValue ) * settingTraits.Item2 + floatValue * settingTraits.Item3;
-                value = ( T )Convert.ChangeType( scaled, typeof( T ) );
+                float floatValue = ( float )Convert.ChangeType( scaledValue, typeof( float ) );
+                floatValue /= 100.0f; // range rescaled to [0, 1]
+                float unscaled = ( 1.0f - floatValue ) * settingTraits.Item2 + floatValue * settingTraits.Item3;
+                value = ( T )Convert.ChangeType( unscaled, typeof( T ) );
             }
 
             // Unlike SetScaledSettingValue, this writes to the store shared by all profiles, so
