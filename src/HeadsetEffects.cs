@@ -309,8 +309,7 @@ namespace NahimicAPI
         {
             Dictionary<EqualizerBands, float> bandGains = new Dictionary<EqualizerBands, float>();
 
-            Array bandsValues = Enum.GetValues( typeof( EqualizerBands ) );
-            foreach (EqualizerBands band in bandsValues)
+            foreach (EqualizerBands band in Enum.GetValues( typeof( EqualizerBands ) ))
             {
                 // Each band is read unscaled in dB, because equalizer settings have no traits
                 // entry.
@@ -427,11 +426,11 @@ namespace NahimicAPI
             return profileResult;
         }
 
-        private ENahimicSetting GetSettingFromBand(EqualizerBands bands)
+        private ENahimicSetting GetSettingFromBand(EqualizerBands band)
         {
             // Relies on the equalizer settings being consecutive from NS_PF_EQ_1 in enum order,
             // with EQ31Hz as the first offset.
-            return ENahimicSetting.NS_PF_EQ_1 + ( int )( bands );
+            return ENahimicSetting.NS_PF_EQ_1 + ( int )band;
         }
 
         private INSSetting GetActiveProfileSetting( ENahimicSetting setting )
