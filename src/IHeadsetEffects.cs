@@ -96,10 +96,9 @@ namespace NahimicAPI
         // set Noise Reduction On(true)/off(false)
         void SetNoiseReductionState( bool state );
 
-        // get Noise Reduction Level: in range [0-100]
         // set Noise Reduction Level: in range [0-100]
         void SetNoiseReductionLevel( float level );
-
+        // get Noise Reduction Level: in range [0-100]
         float GetNoiseReductionLevel();
 
 
@@ -108,10 +107,9 @@ namespace NahimicAPI
         // set Volume Stabilizer On(true)/off(false)
         void SetVolumeStabilizerState( bool state );
 
-        // get Volume Stabilizer's Level: in range [0-100]
         // set Volume Stabilizer's Level: in range [0-100]
         void SetVolumeStabilizerLevel( float level );
-
+        // get Volume Stabilizer's Level: in range [0-100]
         float GetVolumeStabilizerLevel();
 
 
